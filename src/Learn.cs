@@ -659,7 +659,7 @@ public class Learn : MonoBehaviour
                     }
                     if (hClear.Count > 2)
                     {
-                        gameScreen.AddTime();
+                        gameScreen.AddTime(0.3f);
                         hasClear = true;
                         for (int k = 0; k < hClear.Count; k++)
                         {
@@ -676,7 +676,7 @@ public class Learn : MonoBehaviour
                     }
                     if (sClear.Count > 2)
                     {
-                        gameScreen.AddTime();
+                        gameScreen.AddTime(0.3f);
                         hasClear = true;
                         for (int k = 0; k < sClear.Count; k++)
                         {
