@@ -56,6 +56,7 @@ public class GameButtonEvent : ButtonEvent
     //回到首页
     public void BackHome()
     {
+        Time.timeScale = 1;
 		Application.LoadLevel("BeginScene");
     }
 }
