@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the program as the example does, each time with a new PlayerPrefs file, and drives it
+// with the same typed commands.
+static class Play
+{
+    public static string Start(bool learned = true, string prefs = null)
+    {
+        PlayerPrefs.path = prefs ?? Path.GetTempFileName();
+        if (learned)
+        {
+            PlayerPrefs.SetInt("IsFrist", 99);
+        }
+        GameData.gold = 100;
+        GameData.maxScore = GameData.score = 0;
+        Time.timeScale = 1;
+        Host.Start();
+        GameData.AnimalIndex = 0;
+        return PlayerPrefs.path;
+    }
+
+    public static void Do(params string[] commands)
+    {
+        foreach (string c in commands)
+        {
+            Assert.True(Host.Command(c), c);
+        }
+    }
+
+    public static Animal At(int x, int y)
+    {
+        return Host.Board()[x, y];
+    }
+
+    public static List<Animal> Tiles()
+    {
+        return new List<Animal>(Host.Board().Cast<Animal>());
+    }
+
+    // After the drop-in, lays a board with no run and no two equal neighbours: id (x + 3y) % 6 + 1.
+    public static void Fill()
+    {
+        Do("wait 8");
+        foreach (Animal a in Tiles())
+        {
+            a.id = (a.ax + 3 * a.ay) % 6 + 1;
+            a.state = 1;
+        }
+    }
+
+    // Row 0 becomes 6 6 3 4 ... with a 6 at (2,1): "drag 2 1 2 0" makes the run (0,0)-(2,0).
+    public static void Run3()
+    {
+        Fill();
+        At(0, 0).id = At(1, 0).id = 6;
+    }
+
+    public static bool Shown(string name)
+    {
+        return GameObject.Find(name) != null;
+    }
+
+    public static GameScreen Screen()
+    {
+        return GameObject.Find("GameScreen").GetComponent<GameScreen>();
+    }
+
+    public static string Text(string name)
+    {
+        return GameObject.Find(name).GetComponent<Text>().text;
+    }
+}
