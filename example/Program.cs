@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static class Host
 {
-    public const float Frame = 0.02f;
+    const float Frame = 0.02f;
     static readonly string[] screens = { "SaveMe", "Over", "Buy", "Exit", "Pause" };
     static MonoBehaviour board;
     static Image hammerMask, changeMask;
@@ -178,7 +178,7 @@ public static class Host
         }
     }
 
-    public static void Run(float seconds)
+    static void Run(float seconds)
     {
         for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds / Frame)); i++)
         {
@@ -241,7 +241,7 @@ public static class Host
         return (Animal[,])board.GetType().GetField("animals", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(board);
     }
 
-    public static string Show()
+    static string Show()
     {
         StringBuilder s = new StringBuilder("== " + Application.loadedLevelName + " ==\n");
         Animal[,] animals = Board();
