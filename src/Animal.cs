@@ -152,7 +152,7 @@ public class Animal : MonoBehaviour {
 	}
 
 	void ShowJSSprite(){
-		LaoLong.gameObject.SetActive(true);
+		LaoLong.gameObject.SetActive(state == 3);
 	}
 
 	void ShowBKSprite(){

@@ -64,12 +64,12 @@ public class Game:MonoBehaviour {
 					if(delAnimal.id==8){
 						delAnimal.SetSD();
 					}
+					contCount=1;
 					AutoGetClear();
 					isClick=false;
 					czDel=false;
 					m_CZMask.enabled=false;
 					isMove=true;
-					contCount=1;
 				}
 			}
 		}else if(Input.GetMouseButtonUp(0)){
@@ -190,6 +190,8 @@ public class Game:MonoBehaviour {
 		an1.ay=an2.ay;
 		an2.ax=a1x;
 		an2.ay=a1y;
+		an1.name=string.Empty+an1.ax+an1.ay;
+		an2.name=string.Empty+an2.ax+an2.ay;
 		// The grid is written from the animal1/animal2 fields, not the parameters, so callers must
 		// set those fields to the same tiles first.
 		animals[an2.ax,an2.ay]=animal2;
@@ -289,6 +291,9 @@ public class Game:MonoBehaviour {
 								if(!(delArrayList.IndexOf(GetAnimal(i,j))!=-1)){
 									delArrayList.Add(GetAnimal(i,j));
 									if(GetAnimal(i,j).state==3 || GetAnimal(i,j).state ==4){
+										if(GetAnimal(i,j).state==3){
+											HiderCount--;
+										}
 										GetAnimal(i,j).SetState(1);
 									}
 								}
@@ -325,6 +330,9 @@ public class Game:MonoBehaviour {
 								eventsClear.Add(hClear[j]);
 								Animal ax=hClear[j] as Animal;
 								if(ax.state==3 || ax.state==4){
+									if(ax.state==3){
+										HiderCount--;
+									}
 									ax.SetState(1);
 								}
 							}
@@ -340,6 +348,9 @@ public class Game:MonoBehaviour {
 								eventsClear.Add(sClear[j]);
 								Animal ax=sClear[j] as Animal;
 								if(ax.state==3 || ax.state==4){
+									if(ax.state==3){
+										HiderCount--;
+									}
 									ax.SetState(1);
 								}
 							}
@@ -541,6 +552,8 @@ public class Game:MonoBehaviour {
 			this.DelAnimal(ax);
 		}
 		if(!isDel){
+			contCount=1;
+			isMove=false;
 			// When no move can make a line, the board is reshuffled through ResetAnimals, which
 			// also charges gold.
 			if(IsHasDelAnimal()==true){
@@ -549,8 +562,6 @@ public class Game:MonoBehaviour {
 				Debug.Log("已经没有可以删除的了");
 				ResetAnimals();
 			}
-			contCount=1;
-			isMove=false;
 		}else {
 			delSound.Play();
 			Invoke("AddHinder",0.1f);
@@ -678,7 +689,7 @@ public class Game:MonoBehaviour {
 				score+=50;
 			}
 			animal.DelMySlef();
-			int mIndex=AddHinder1();
+			int mIndex=IsHinder?AddHinder1():0;
 			Animal at;
 			if(mIndex>0 && IsHinder){
 				IsHinder=false;
@@ -772,7 +783,7 @@ public class Game:MonoBehaviour {
 		for (int j2 = 0; j2 < ints.Length; j2++) {
 			if(ints[j2]>maxCount){
 				maxCount=ints[j2];
-				flagId=j2;
+				flagId=j2+1;
 			}
 		}
 		if(maxCount>2){
@@ -810,7 +821,7 @@ public class Game:MonoBehaviour {
 		for (int j2 = 0; j2 < ints.Length; j2++) {
 			if(ints[j2]>maxCount){
 				maxCount=ints[j2];
-				flagId=j2;
+				flagId=j2+1;
 			}
 		}
 		if(maxCount>2){

@@ -111,6 +111,7 @@ public class GameScreen : MonoBehaviour
         if (dv == 2) timeScale = 1.2f;
         if (dv == 1) timeScale = 1.3f;
         if (dv == 0) timeScale = 1.4f;
+        if (dv >= 3) timeScale = 1f;
 
         allTime -= Time.deltaTime * timeScale;
         if (allTime > 0)
@@ -251,7 +252,8 @@ public class GameScreen : MonoBehaviour
 
     /// <summary>
     /// StartFlash and EndFlash re-schedule each other (1 s red, 0.5 s white); the loop ends when
-    /// isFlash is false or the game is not running.
+    /// isFlash is false or the game is not running, and then isFlash is cleared so Update starts it
+    /// again once the game runs.
     /// </summary>
     private void StartFlash()
     {
@@ -260,6 +262,10 @@ public class GameScreen : MonoBehaviour
         {
             m_TimeDown.color = Color.red;
             Invoke("EndFlash", 1);
+        }
+        else
+        {
+            isFlash = false;
         }
     }
     private void EndFlash()

@@ -204,14 +204,13 @@ public class Learn : MonoBehaviour
 
                     an.SetSD();
                 }
+                contCount = 1;
                 AutoGetClear();
 
                 isClick = false;
                 czDel = false;
                 m_CZMask.enabled = false;
                 isMove = true;
-
-                contCount = 1;
             }
         }
         else if (Input.GetMouseButtonUp(0))
@@ -476,6 +475,8 @@ public class Learn : MonoBehaviour
         an1.ay = an2.ay;
         an2.ax = ax;
         an2.ay = ay;
+        an1.name = "" + an1.ax + an1.ay;
+        an2.name = "" + an2.ax + an2.ay;
         // animal1 and animal2 are the fields Update sets to an1 and an2 just before calling here.
         animals[an2.ax, an2.ay] = animal2;
         animals[an1.ax, an1.ay] = animal1;
@@ -1205,7 +1206,7 @@ public class Learn : MonoBehaviour
             if (idCounts[k] > maxCount)
             {
                 maxCount = idCounts[k];
-                maxId = k;
+                maxId = k + 1;
             }
         }
         if (maxCount > 2)
@@ -1249,7 +1250,7 @@ public class Learn : MonoBehaviour
             if (idCounts[k] > maxCount)
             {
                 maxCount = idCounts[k];
-                maxId = k;
+                maxId = k + 1;
             }
         }
         if (maxCount > 2)

@@ -1,11 +1,19 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class GameTests
 {
+    static readonly FieldInfo hinders = typeof(Game).GetField("HiderCount", BindingFlags.Instance | BindingFlags.NonPublic);
+
+    static Game TheGame()
+    {
+        return GameObject.Find("Game").GetComponent<Game>();
+    }
+
     static bool HasRun()
     {
         for (int x = 0; x < 8; x++)
@@ -26,7 +34,7 @@ public class GameTests
     public void MatchingDragClearsScoresAndRefills_OthersSwapBackOrAreRefused()
     {
         Play.Start();
-        Play.Do("wait 8");
+        Play.Settle();
         Assert.False(HasRun());
         Play.Run3();
         int score = GameData.score;
@@ -93,6 +101,29 @@ public class GameTests
         Assert.Equal(7, block.state);
         Assert.Contains(block, Play.Tiles());
         Assert.DoesNotContain(broken, Play.Tiles());
+
+        // A cage in the run itself goes with it and is no longer counted; from 180 s left on no
+        // obstacle is added.
+        Play.Run3();
+        Play.Screen().allTime = 200;
+        Play.At(0, 0).SetState(3);
+        hinders.SetValue(TheGame(), 1);
+        Play.Do("drag 2 1 2 0", "wait 0.4");
+        Assert.Equal(0, hinders.GetValue(TheGame()));
+
+        // A pass that refills many cells adds at most one obstacle, and counts only what it adds.
+        for (int i = 0; i < 4; i++)
+        {
+            Play.Fill();
+            Play.Screen().allTime = 30;
+            Play.At(3, 3).id = 5;
+            Play.At(3, 3).state = 2;
+            int count = (int)hinders.GetValue(TheGame());
+            Play.Do("press Btn_Hammer", "tap 3 3");
+            int added = Play.Tiles().Count(a => a.id > 6);
+            Assert.InRange(added, 0, 1);
+            Assert.Equal(count + added, hinders.GetValue(TheGame()));
+        }
     }
 
     [Fact]
@@ -104,8 +135,10 @@ public class GameTests
         GameData.gold = 6;
         Play.Do("press Btn_Hammer");
         Assert.Equal(0, GameData.gold);
+        int score = GameData.score;
         Play.Do("tap 3 3");
         Assert.DoesNotContain(tile, Play.Tiles());
+        Assert.Equal(score + 10, GameData.score);
         Play.Do("wait 1", "press Btn_Hammer");
         Assert.Equal(0, GameData.gold);
         Assert.True(Play.Shown("Buy"));
@@ -129,11 +162,20 @@ public class GameTests
     [Fact]
     public void RefreshCostsSixGoldAndPutsTheSameTilesOnNewCells()
     {
+        // A pass that clears nothing on a board with no move reshuffles it by itself.
         Play.Start();
-        Play.Fill();
+        Play.Do("wait 3");
+        Play.NoMove();
         Animal[] before = Play.Tiles().ToArray();
-        Play.Do("press Btn_Refresh");
+        Play.Do("wait 0.6");
         Assert.Equal(94, GameData.gold);
+        Assert.NotEqual(before, Play.Tiles());
+
+        Play.Fill();
+        before = Play.Tiles().ToArray();
+        int gold = GameData.gold;
+        Play.Do("press Btn_Refresh");
+        Assert.Equal(gold - 6, GameData.gold);
         Assert.Equal(before.OrderBy(a => a.GetHashCode()), Play.Tiles().OrderBy(a => a.GetHashCode()));
         Assert.NotEqual(before, Play.Tiles());
     }
@@ -171,6 +213,10 @@ public class GameTests
         Assert.InRange(screen.allTime, 239.9f, 240);
         Assert.False(Play.Shown("SaveMe"));
         Assert.Equal(1, GameData.State);
+        Play.Settle();
+        float left = screen.allTime;
+        Play.Do("wait 10");
+        Assert.InRange(left - screen.allTime, 9.9f, 10.1f);
 
         GameData.maxScore = 500;
         GameData.score = 120;
@@ -338,7 +384,8 @@ public class GameTests
     {
         Play.Start();
         GameData.GetData();
-        Play.Do("wait 8", "press Btn_Hammer", "press Btn_Refresh");
+        Play.Settle();
+        Play.Do("press Btn_Hammer", "press Btn_Refresh");
         string line = GameData.GetData();
         Assert.Contains("DJ锤子:1,", line);
         Assert.Contains("DJ刷新:1,", line);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -44,10 +45,28 @@ static class Play
         return new List<Animal>(Host.Board().Cast<Animal>());
     }
 
-    // After the drop-in, lays a board with no run and no two equal neighbours: id (x + 3y) % 6 + 1.
-    public static void Fill()
+    // Waits out the drop-in and whatever cascade or reshuffle is still running after it.
+    public static void Settle()
     {
         Do("wait 8");
+        Game game = GameObject.Find("Game").GetComponent<Game>();
+        while ((bool)typeof(Game).GetField("isMove", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game))
+        {
+            Do("wait 1");
+        }
+    }
+
+    // Once settled, lays a board with no run: id (x + 3y) % 6 + 1, which leaves no move, then
+    // (6,7) set to 1 so that column 6 reads 1 4 1 1 from y = 4 and holds the one move.
+    public static void Fill()
+    {
+        Settle();
+        NoMove();
+        At(6, 7).id = 1;
+    }
+
+    public static void NoMove()
+    {
         foreach (Animal a in Tiles())
         {
             a.id = (a.ax + 3 * a.ay) % 6 + 1;
