@@ -9,11 +9,6 @@ public class GameTests
 {
     static readonly FieldInfo hinders = typeof(Game).GetField("HiderCount", BindingFlags.Instance | BindingFlags.NonPublic);
 
-    static Game TheGame()
-    {
-        return GameObject.Find("Game").GetComponent<Game>();
-    }
-
     static bool HasRun()
     {
         for (int x = 0; x < 8; x++)
@@ -107,9 +102,9 @@ public class GameTests
         Play.Run3();
         Play.Screen().allTime = 200;
         Play.At(0, 0).SetState(3);
-        hinders.SetValue(TheGame(), 1);
+        hinders.SetValue(Play.TheGame(), 1);
         Play.Do("drag 2 1 2 0", "wait 0.4");
-        Assert.Equal(0, hinders.GetValue(TheGame()));
+        Assert.Equal(0, hinders.GetValue(Play.TheGame()));
 
         // A pass that refills many cells adds at most one obstacle, and counts only what it adds.
         for (int i = 0; i < 4; i++)
@@ -118,11 +113,11 @@ public class GameTests
             Play.Screen().allTime = 30;
             Play.At(3, 3).id = 5;
             Play.At(3, 3).state = 2;
-            int count = (int)hinders.GetValue(TheGame());
+            int count = (int)hinders.GetValue(Play.TheGame());
             Play.Do("press Btn_Hammer", "tap 3 3");
             int added = Play.Tiles().Count(a => a.id > 6);
             Assert.InRange(added, 0, 1);
-            Assert.Equal(count + added, hinders.GetValue(TheGame()));
+            Assert.Equal(count + added, hinders.GetValue(Play.TheGame()));
         }
     }
 

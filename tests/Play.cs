@@ -49,8 +49,7 @@ static class Play
     public static void Settle()
     {
         Do("wait 8");
-        Game game = GameObject.Find("Game").GetComponent<Game>();
-        while ((bool)typeof(Game).GetField("isMove", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game))
+        while ((bool)typeof(Game).GetField("isMove", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TheGame()))
         {
             Do("wait 1");
         }
@@ -84,6 +83,11 @@ static class Play
     public static bool Shown(string name)
     {
         return GameObject.Find(name) != null;
+    }
+
+    public static Game TheGame()
+    {
+        return GameObject.Find("Game").GetComponent<Game>();
     }
 
     public static GameScreen Screen()
