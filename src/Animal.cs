@@ -29,13 +29,13 @@ public class Animal : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Object obj = Resources.Load ("Animal/LL");
-		 LaoLong = (GameObject)Instantiate ((Object)obj, gameObject.transform.position, Quaternion.identity);
+		 LaoLong = (GameObject)Instantiate (obj, gameObject.transform.position, Quaternion.identity);
 		LaoLong.gameObject.SetActive(false);
 		LaoLong.gameObject.transform.SetParent(gameObject.transform);
 
 
 		Object obj2 = Resources.Load ("Animal/BK");
-		BingKuai = (GameObject)Instantiate ((Object)obj2, gameObject.transform.position, Quaternion.identity);
+		BingKuai = (GameObject)Instantiate (obj2, gameObject.transform.position, Quaternion.identity);
 		BingKuai.gameObject.SetActive(false);
 		BingKuai.gameObject.transform.SetParent(gameObject.transform);
 
@@ -119,7 +119,7 @@ public class Animal : MonoBehaviour {
 	void ShowBoom(){
 		GameObject obj = (GameObject)Resources.Load ("Animal/Boom");
 		Vector3 pos = gameObject.transform.position;
-		Instantiate ((Object)obj, pos, Quaternion.identity);
+		Instantiate (obj, pos, Quaternion.identity);
 	}
 
 	public void SetState(int i){

@@ -58,8 +58,6 @@ public class Game:MonoBehaviour {
 					int xIndex=(int)downClick.x;
 					int yIndex=(int)downClick.y;
 					Animal delAnimal=animals[xIndex,yIndex];
-					ArrayList arrayLists=new ArrayList();
-					arrayLists.Add(delAnimal);
 					CZDelAnimal=delAnimal;
 					if(delAnimal.id==8){
 						delAnimal.SetSD();
@@ -137,7 +135,7 @@ public class Game:MonoBehaviour {
 			}
 			animalPrefab=(GameObject)Resources.Load("Animal/Animal"+value);
 			int ax=i%maxW;
-			int ay=(int)(i/maxW);
+			int ay=i/maxW;
 			vector3.x=ax*animalWidth+mw;
 			vector3.y=ay*animalWidth+mh;
 			// Tiles start above the board at y=3 and fall into place staggered by 0.05s each, so
@@ -160,7 +158,6 @@ public class Game:MonoBehaviour {
 		Invoke("AutoGetClear",3.5f);
 	}
 	Vector2 GetClickPoint(){
-		Vector2 vector2;
 		Vector3 v=Input.mousePosition;
 		v=Camera.allCameras[0].ScreenToWorldPoint(v);
 		// Tile centres sit at mw + ax*animalWidth, so adding 0.5 before flooring rounds to the
@@ -169,8 +166,7 @@ public class Game:MonoBehaviour {
 		// those.
 		int ax=(int)Mathf.Floor((v.x-mw)/animalWidth+0.5f);
 		int ay=(int)Mathf.Floor((v.y-mh)/animalWidth+0.5f);
-		vector2=new Vector2(ax,ay);
-		return vector2;
+		return new Vector2(ax,ay);
 	}
 	void MoveAnimal(Animal an1,Animal an2){
 		// Tiles with isMove false can only be swapped while the force-swap tool is active.
@@ -375,8 +371,8 @@ public class Game:MonoBehaviour {
 								ax.state=2;
 							}
 						}else{
-							if (delArrayList.IndexOf(eventsClear[j] as Animal) ==-1) {
-								delArrayList.Add(eventsClear[j] as Animal);
+							if (delArrayList.IndexOf(eventsClear[j]) ==-1) {
+								delArrayList.Add(eventsClear[j]);
 							}
 						}
 					}
@@ -407,7 +403,7 @@ public class Game:MonoBehaviour {
 				case 2:
 					GameObject gameObject1=(GameObject)Resources.Load("Animal/TeXiao");
 					Vector3 v11=new Vector3(ax.transform.position.x,-1.2f,10);
-					GameObject gameObject21=(GameObject)GameObject.Instantiate(gameObject1,v11,Quaternion.identity);
+					GameObject.Instantiate(gameObject1,v11,Quaternion.identity);
 					for (int j = 0; j < maxH; j++) {
 						Animal ax1=animals[ax.ax,j];
 						if (delArrayList.IndexOf(ax1) ==-1) {
@@ -599,8 +595,7 @@ public class Game:MonoBehaviour {
 		isMove=false;
 	}
 	Animal GetAnimal(int ax,int ay){
-		Animal animal=animals[ax,ay];
-		return animal;
+		return animals[ax,ay];
 	}
 	/// <summary>
 	/// A value above 0 loads prefab 6+value, the obstacle tiles, instead of a random 1..6.
@@ -1047,7 +1042,7 @@ public class Game:MonoBehaviour {
 		}
 	}
 	void ArraySort(ArrayList allAnimal,int i,int j){
-		UnityEngine.Object currentAnimal=allAnimal[i] as UnityEngine.Object;
+		object currentAnimal=allAnimal[i];
 		allAnimal[i]=allAnimal[j];
 		allAnimal[j]=currentAnimal;
 	}

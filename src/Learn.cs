@@ -194,9 +194,6 @@ public class Learn : MonoBehaviour
                     return;
                 }
                 Animal an = animals[ax, ay];
-                ArrayList anArrayList = new ArrayList();
-                anArrayList.Add(an);
-
                 CZDelAnimal = an;
                 // A tile with id 8 is switched with SetSD before the clear pass runs.
                 if (an.id == 8)
@@ -294,8 +291,7 @@ public class Learn : MonoBehaviour
             {
                 for (int j = 0; j <= animals.GetUpperBound(1); j++)
                 {
-                    Animal tmpAnimal = animals[i, j];
-                    Destroy(tmpAnimal.gameObject);
+                    Destroy(animals[i, j].gameObject);
                 }
             }
         }
@@ -331,7 +327,7 @@ public class Learn : MonoBehaviour
             Vector3 v31 = new Vector3(v3.x, 3, 10);
 
             GameObject animalGo = Instantiate(animalPrefab, v31, Quaternion.identity) as GameObject;
-            Animal animalObj = (animalGo.GetComponent("Animal") as Animal);
+            Animal animalObj = animalGo.GetComponent("Animal") as Animal;
             animalObj.ax = ax;
             animalObj.ay = ay;
             animalGo.transform.position = v3;
@@ -392,7 +388,6 @@ public class Learn : MonoBehaviour
 
     Vector2 GetClickPoint()
     {
-        Vector2 p;
         Vector3 tmpV3 = Input.mousePosition;
         tmpV3 = Camera.allCameras[0].ScreenToWorldPoint(tmpV3);
         // Tile centres sit at mw + ax * animalWidth, so adding 0.5 before Floor rounds to the
@@ -400,8 +395,7 @@ public class Learn : MonoBehaviour
         // the board give values below 0 or at least maxW/maxH, and callers check for that.
         int ax = (int)Mathf.Floor((tmpV3.x - mw) / animalWidth + 0.5f);
         int ay = (int)Mathf.Floor((tmpV3.y - mh) / animalWidth + 0.5f);
-        p = new Vector2(ax, ay);
-        return p;
+        return new Vector2(ax, ay);
     }
     void MoveAnimal(Animal an1, Animal an2)
     {
@@ -713,9 +707,9 @@ public class Learn : MonoBehaviour
                         }
                         else
                         {
-                            if (tmpArrayList.IndexOf(tempArrayList[k] as Animal) == -1)
+                            if (tmpArrayList.IndexOf(tempArrayList[k]) == -1)
                             {
-                                tmpArrayList.Add(tempArrayList[k] as Animal);
+                                tmpArrayList.Add(tempArrayList[k]);
                             }
                         }
 
@@ -1542,7 +1536,7 @@ public class Learn : MonoBehaviour
     }
     void ArraySort(ArrayList allAnimal, int i, int j)
     {
-        UnityEngine.Object tmpObj = allAnimal[i] as UnityEngine.Object;
+        object tmpObj = allAnimal[i];
         allAnimal[i] = allAnimal[j];
         allAnimal[j] = tmpObj;
     }
