@@ -1120,8 +1120,8 @@ public class Game:MonoBehaviour {
 			if(value>=0.6 && value<0.95){
 				HiderCount++;
 				LLCount++;
-				int randomX=UnityEngine.Random.Range(0,8);
-				int randomY=UnityEngine.Random.Range(0,8);
+				int randomX=UnityEngine.Random.Range(0,maxW);
+				int randomY=UnityEngine.Random.Range(0,maxH);
 				animals[randomX,randomY].SetState(3);
 			}else if(value>=0.95 && IceCount<1){
 				HiderCount++;
@@ -1137,7 +1137,7 @@ public class Game:MonoBehaviour {
 		}
 	}
 	void SetIce(){
-		IceIndex=UnityEngine.Random.Range(0,8);
+		IceIndex=UnityEngine.Random.Range(0,maxH);
 		// IceXY 1 freezes a whole column IceIndex, and IceXY 2 freezes a whole row.
 		for (int i = 0; i < maxH; i++) {
 			if(IceXY==1){

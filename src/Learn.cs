@@ -1637,8 +1637,8 @@ public class Learn : MonoBehaviour
             {
                 HiderCount++;
                 LLCount++;
-                int iI = UnityEngine.Random.Range(0, 8);
-                int iJ = UnityEngine.Random.Range(0, 8);
+                int iI = UnityEngine.Random.Range(0, maxW);
+                int iJ = UnityEngine.Random.Range(0, maxH);
                 animals[iI, iJ].SetState(3);
             }
             else if (ran >= 0.95)
@@ -1666,7 +1666,7 @@ public class Learn : MonoBehaviour
     void SetIce()
     {
 
-        IceIndex = UnityEngine.Random.Range(0, 8);
+        IceIndex = UnityEngine.Random.Range(0, maxH);
         for (int i = 0; i < maxH; i++)
         {
             // IceXY 1 freezes column IceIndex, otherwise row IceIndex. The same bound on both
