@@ -104,7 +104,7 @@ public class Animal : MonoBehaviour {
 	}
 
 	float delTime = 0.3f;
-	public void DelMySlef(){
+	public void DelMySelf(){
 		if (this == null) {
 			Debug.Log("A");
 			return;

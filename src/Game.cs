@@ -288,7 +288,7 @@ public class Game:MonoBehaviour {
 									delArrayList.Add(GetAnimal(i,j));
 									if(GetAnimal(i,j).state==3 || GetAnimal(i,j).state ==4){
 										if(GetAnimal(i,j).state==3){
-											HiderCount--;
+											HinderCount--;
 										}
 										GetAnimal(i,j).SetState(1);
 									}
@@ -327,7 +327,7 @@ public class Game:MonoBehaviour {
 								Animal ax=hClear[j] as Animal;
 								if(ax.state==3 || ax.state==4){
 									if(ax.state==3){
-										HiderCount--;
+										HinderCount--;
 									}
 									ax.SetState(1);
 								}
@@ -345,7 +345,7 @@ public class Game:MonoBehaviour {
 								Animal ax=sClear[j] as Animal;
 								if(ax.state==3 || ax.state==4){
 									if(ax.state==3){
-										HiderCount--;
+										HinderCount--;
 									}
 									ax.SetState(1);
 								}
@@ -680,10 +680,10 @@ public class Game:MonoBehaviour {
 		// State 8 only has SetSD applied.
 		if(animal.state==1 || animal.state==2 || animal.state==7){
 			if(animal.state==7){
-				HiderCount--;
+				HinderCount--;
 				score+=50;
 			}
-			animal.DelMySlef();
+			animal.DelMySelf();
 			int mIndex=IsHinder?AddHinder1():0;
 			Animal at;
 			if(mIndex>0 && IsHinder){
@@ -709,7 +709,7 @@ public class Game:MonoBehaviour {
 			this.MoveAnimal3(at);
 		}else if(animal.state==3 || animal.state==4){
 			if(animal.state==3){
-				HiderCount--;
+				HinderCount--;
 			}
 			score+=50;
 			animal.SetState(1);
@@ -1088,18 +1088,18 @@ public class Game:MonoBehaviour {
 		// kept.
 		int mCount=(int)(gameScreen.allTime/60);
 		if(mCount==2){
-			MaxHiderCount =(int)(maxH*maxH*0.1);
+			MaxHinderCount =(int)(maxH*maxH*0.1);
 		}
 		if(mCount==1){
-			MaxHiderCount =(int)(maxH*maxH*0.2);
+			MaxHinderCount =(int)(maxH*maxH*0.2);
 		}
 		if(mCount==0){
-			MaxHiderCount =(int)(maxH*maxH*0.3);
+			MaxHinderCount =(int)(maxH*maxH*0.3);
 		}
 		if(mCount==3){
-			MaxHiderCount =0;
+			MaxHinderCount =0;
 		}
-		if(HiderCount>=MaxHiderCount){
+		if(HinderCount>=MaxHinderCount){
 			return;
 		}
 		// About 14% of clearing passes (0.4*0.35) put state 3 on a random cell, and 2% (0.4*0.05)
@@ -1118,13 +1118,13 @@ public class Game:MonoBehaviour {
 			}
 			float value=UnityEngine.Random.value;
 			if(value>=0.6 && value<0.95){
-				HiderCount++;
+				HinderCount++;
 				LLCount++;
 				int randomX=UnityEngine.Random.Range(0,maxW);
 				int randomY=UnityEngine.Random.Range(0,maxH);
 				animals[randomX,randomY].SetState(3);
 			}else if(value>=0.95 && IceCount<1){
-				HiderCount++;
+				HinderCount++;
 				IceCount++;
 				if(UnityEngine.Random.value>0.5f){
 					IceXY=1;
@@ -1150,27 +1150,27 @@ public class Game:MonoBehaviour {
 	int AddHinder1(){
 		int mCount=(int)(gameScreen.allTime/60);
 		if(mCount==2){
-			MaxHiderCount =(int)(maxH*maxH*0.1);
+			MaxHinderCount =(int)(maxH*maxH*0.1);
 		}
 		if(mCount==1){
-			MaxHiderCount =(int)(maxH*maxH*0.2);
+			MaxHinderCount =(int)(maxH*maxH*0.2);
 		}
 		if(mCount==0){
-			MaxHiderCount =(int)(maxH*maxH*0.3);
+			MaxHinderCount =(int)(maxH*maxH*0.3);
 		}
 		if(mCount==3){
-			MaxHiderCount =0;
+			MaxHinderCount =0;
 		}
 		// While under the cap, refills become obstacle 1 with 15% chance and obstacle 2 with 10%
 		// chance.
-		if(UnityEngine.Random.value<0.5f && HiderCount<MaxHiderCount){
+		if(UnityEngine.Random.value<0.5f && HinderCount<MaxHinderCount){
 			float value=UnityEngine.Random.value;
 			if(value<0.3){
-				HiderCount++;
+				HinderCount++;
 				DGCount++;
 				return 1;
 			}else if(value<0.5 && value>=0.3){
-				HiderCount++;
+				HinderCount++;
 				SDCount++;
 				return 2;
 			}
@@ -1182,8 +1182,8 @@ public class Game:MonoBehaviour {
 	int score=0;
 	Animal CZDelAnimal;
 	Boolean IsChange;
-	int MaxHiderCount;
-	int HiderCount;
+	int MaxHinderCount;
+	int HinderCount;
 	int IceCount;
 	int IceXY;
 	int IceIndex;

@@ -44,8 +44,8 @@ public class Learn : MonoBehaviour
     bool czDel = false;
     Animal CZDelAnimal = null;
     bool IsChange = false;
-    int MaxHiderCount;
-    int HiderCount = 0;
+    int MaxHinderCount;
+    int HinderCount = 0;
     int IceCount = 0;
     int IceXY;
     int IceIndex;
@@ -1071,10 +1071,10 @@ public class Learn : MonoBehaviour
         {
             if (animal.state == 7)
             {
-                HiderCount--;
+                HinderCount--;
                 score += 50;
             }
-            animal.DelMySlef();
+            animal.DelMySelf();
             int hinder = AddHinder1();
             Animal newAnimal;
             // IsHinder is set to true at the start of each AutoGetClear pass, so at most one
@@ -1110,7 +1110,7 @@ public class Learn : MonoBehaviour
         {
             if (animal.state == 3)
             {
-                HiderCount--;
+                HinderCount--;
             }
             score += 50;
             animal.SetState(1);
@@ -1598,22 +1598,22 @@ public class Learn : MonoBehaviour
         int time = (int)(gameScreen.allTime / 60);
         if (time == 2)
         {
-            MaxHiderCount = (int)(maxH * maxH * 0.1);
+            MaxHinderCount = (int)(maxH * maxH * 0.1);
         }
         if (time == 1)
         {
-            MaxHiderCount = (int)(maxH * maxH * 0.2);
+            MaxHinderCount = (int)(maxH * maxH * 0.2);
         }
         if (time == 0)
         {
-            MaxHiderCount = (int)(maxH * maxH * 0.3);
+            MaxHinderCount = (int)(maxH * maxH * 0.3);
         }
         if (time == 3)
         {
-            MaxHiderCount = 0;
+            MaxHinderCount = 0;
         }
-        MaxHiderCount = 0;
-        if (HiderCount >= MaxHiderCount)
+        MaxHinderCount = 0;
+        if (HinderCount >= MaxHinderCount)
         {
             return;
         }
@@ -1635,7 +1635,7 @@ public class Learn : MonoBehaviour
             float ran = UnityEngine.Random.value;
             if (ran >= 0.6 && ran < 0.95)
             {
-                HiderCount++;
+                HinderCount++;
                 LLCount++;
                 int iI = UnityEngine.Random.Range(0, maxW);
                 int iJ = UnityEngine.Random.Range(0, maxH);
@@ -1646,7 +1646,7 @@ public class Learn : MonoBehaviour
                 if (IceCount < 1)
                 {
 
-                    HiderCount++;
+                    HinderCount++;
                     IceCount++;
                     if (UnityEngine.Random.value > 0.5)
                     {
@@ -1688,36 +1688,36 @@ public class Learn : MonoBehaviour
         int time = (int)(gameScreen.allTime / 60);
         if (time == 2)
         {
-            MaxHiderCount = (int)(maxH * maxH * 0.1);
+            MaxHinderCount = (int)(maxH * maxH * 0.1);
         }
         if (time == 1)
         {
-            MaxHiderCount = (int)(maxH * maxH * 0.2);
+            MaxHinderCount = (int)(maxH * maxH * 0.2);
         }
         if (time == 0)
         {
-            MaxHiderCount = (int)(maxH * maxH * 0.3);
+            MaxHinderCount = (int)(maxH * maxH * 0.3);
         }
 
-        MaxHiderCount = 0;
+        MaxHinderCount = 0;
         if (time == 3)
         {
-            MaxHiderCount = 0;
+            MaxHinderCount = 0;
         }
         if (UnityEngine.Random.value < 0.5f)
         {
-            if (HiderCount < MaxHiderCount)
+            if (HinderCount < MaxHinderCount)
             {
                 float ran = UnityEngine.Random.value;
                 if (ran < 0.3)
                 {
-                    HiderCount++;
+                    HinderCount++;
                     DGCount++;
                     return 1;
                 }
                 else if (ran < 0.5 && ran >= 0.3)
                 {
-                    HiderCount++;
+                    HinderCount++;
                     SDCount++;
                     return 2;
                 }

@@ -7,7 +7,7 @@ using Xunit;
 
 public class GameTests
 {
-    static readonly FieldInfo hinders = typeof(Game).GetField("HiderCount", BindingFlags.Instance | BindingFlags.NonPublic);
+    static readonly FieldInfo hinders = typeof(Game).GetField("HinderCount", BindingFlags.Instance | BindingFlags.NonPublic);
 
     static bool HasRun()
     {
