@@ -542,8 +542,8 @@ public class Learn : MonoBehaviour
         IsHinder = true;
         bool hasClear = false;
         isHasDel = false;
-        ArrayList tmpArrayList = new ArrayList();
-        ArrayList delArrayLis = new ArrayList();
+        ArrayList delArrayList = new ArrayList();
+        ArrayList eventsDel = new ArrayList();
 
         // czDel must still be true when this runs, so the hammer branch in Update resets it only
         // after calling here.
@@ -551,7 +551,7 @@ public class Learn : MonoBehaviour
         {
             czDel = false;
             hasClear = true;
-            tmpArrayList.Add(CZDelAnimal);
+            delArrayList.Add(CZDelAnimal);
             Debug.Log("使用了锤子道具" + CZDelAnimal);
             CZDelAnimal = null;
             Debug.Log("使用了锤子道具2" + CZDelAnimal);
@@ -569,17 +569,17 @@ public class Learn : MonoBehaviour
 
                     moveAn1.state = 1;
                     hasClear = true;
-                    tmpArrayList.Add(moveAn1);
+                    delArrayList.Add(moveAn1);
                     for (int i = 0; i < maxW; i++)
                     {
                         for (int j = 0; j < maxH; j++)
                         {
                             if (GetAnimal(i, j).id == moveAn2.id)
                             {
-                                if (tmpArrayList.IndexOf(GetAnimal(i, j)) == -1)
+                                if (delArrayList.IndexOf(GetAnimal(i, j)) == -1)
                                 {
 
-                                    tmpArrayList.Add(GetAnimal(i, j));
+                                    delArrayList.Add(GetAnimal(i, j));
                                 }
 
                             }
@@ -593,7 +593,7 @@ public class Learn : MonoBehaviour
                 {
 
                     hasClear = true;
-                    tmpArrayList.Add(moveAn2);
+                    delArrayList.Add(moveAn2);
 
                     moveAn2.state = 1;
                     for (int i = 0; i < maxW; i++)
@@ -602,10 +602,10 @@ public class Learn : MonoBehaviour
                         {
                             if (GetAnimal(i, j).id == moveAn1.id)
                             {
-                                if (tmpArrayList.IndexOf(GetAnimal(i, j)) == -1)
+                                if (delArrayList.IndexOf(GetAnimal(i, j)) == -1)
                                 {
 
-                                    tmpArrayList.Add(GetAnimal(i, j));
+                                    delArrayList.Add(GetAnimal(i, j));
 
                                     if (GetAnimal(i, j).state == 3 || GetAnimal(i, j).state == 4)
                                     {
@@ -628,7 +628,7 @@ public class Learn : MonoBehaviour
                     ArrayList hClear = FindHClear(i, j, true);
                     ArrayList sClear = FindSClear(i, j, true);
 
-                    ArrayList tempArrayList = new ArrayList();
+                    ArrayList eventsClear = new ArrayList();
                     // For a cross, entries already listed from these runs are taken out first and
                     // added back below, so the (4,3) rule above is applied to the whole cross.
                     if (hClear.Count > 2 && sClear.Count > 2)
@@ -637,18 +637,18 @@ public class Learn : MonoBehaviour
                         Debug.Log(hClear.Count + "<<<" + sClear.Count + "<<<<" + (sClear.Count + hClear.Count));
                         for (int k = 0; k < hClear.Count; k++)
                         {
-                            if (tmpArrayList.IndexOf(hClear[k]) != -1)
+                            if (delArrayList.IndexOf(hClear[k]) != -1)
                             {
 
-                                tmpArrayList.Remove(hClear[k]);
+                                delArrayList.Remove(hClear[k]);
                             }
                         }
                         for (int k = 0; k < sClear.Count; k++)
                         {
-                            if (tmpArrayList.IndexOf(sClear[k]) != -1)
+                            if (delArrayList.IndexOf(sClear[k]) != -1)
                             {
 
-                                tmpArrayList.Remove(sClear[k]);
+                                delArrayList.Remove(sClear[k]);
                             }
                         }
                     }
@@ -658,9 +658,9 @@ public class Learn : MonoBehaviour
                         hasClear = true;
                         for (int k = 0; k < hClear.Count; k++)
                         {
-                            if (delArrayLis.IndexOf(hClear[k]) == -1)
+                            if (eventsDel.IndexOf(hClear[k]) == -1)
                             {
-                                tempArrayList.Add(hClear[k]);
+                                eventsClear.Add(hClear[k]);
                                 Animal tmpAnimal = hClear[k] as Animal;
                                 if (tmpAnimal.state == 3 || tmpAnimal.state == 4)
                                 {
@@ -675,9 +675,9 @@ public class Learn : MonoBehaviour
                         hasClear = true;
                         for (int k = 0; k < sClear.Count; k++)
                         {
-                            if (tempArrayList.IndexOf(sClear[k]) == -1 && delArrayLis.IndexOf(sClear[k]) == -1)
+                            if (eventsClear.IndexOf(sClear[k]) == -1 && eventsDel.IndexOf(sClear[k]) == -1)
                             {
-                                tempArrayList.Add(sClear[k]);
+                                eventsClear.Add(sClear[k]);
                                 Animal tmpAnimal = sClear[k] as Animal;
                                 if (tmpAnimal.state == 3 || tmpAnimal.state == 4)
                                 {
@@ -688,28 +688,28 @@ public class Learn : MonoBehaviour
                     }
                     if (hClear.Count > 2 && sClear.Count > 2)
                     {
-                        Debug.Log(tempArrayList.Count);
+                        Debug.Log(eventsClear.Count);
                     }
-                    for (int k = 0; k < tempArrayList.Count; k++)
+                    for (int k = 0; k < eventsClear.Count; k++)
                     {
-                        Animal tempAnimal1 = tempArrayList[k] as Animal;
+                        Animal tempAnimal1 = eventsClear[k] as Animal;
                         // In a match of four or more, the tile at cell (4,3) is kept, marked state
-                        // 2 and listed in delArrayLis, so it is not cleared. Later runs in this
+                        // 2 and listed in eventsDel, so it is not cleared. Later runs in this
                         // pass skip it.
-                        if (tempAnimal1.name == "43" && tempArrayList.Count > 3)
+                        if (tempAnimal1.name == "43" && eventsClear.Count > 3)
                         {
                             if (tempAnimal1.state != 2)
                             {
 
-                                delArrayLis.Add(tempAnimal1);
+                                eventsDel.Add(tempAnimal1);
                                 tempAnimal1.state = 2;
                             }
                         }
                         else
                         {
-                            if (tmpArrayList.IndexOf(tempArrayList[k]) == -1)
+                            if (delArrayList.IndexOf(eventsClear[k]) == -1)
                             {
-                                tmpArrayList.Add(tempArrayList[k]);
+                                delArrayList.Add(eventsClear[k]);
                             }
                         }
 
@@ -723,9 +723,9 @@ public class Learn : MonoBehaviour
 
         // Count is read again on every pass, so tiles that a special adds to the list are handled
         // too; a special caught in another special's blast fires in the same pass.
-        for (int k = 0; k < tmpArrayList.Count; k++)
+        for (int k = 0; k < delArrayList.Count; k++)
         {
-            Animal arr = tmpArrayList[k] as Animal;
+            Animal arr = delArrayList[k] as Animal;
             if (arr.state == 2)
             {
                 switch (arr.id)
@@ -743,9 +743,9 @@ public class Learn : MonoBehaviour
                         for (int n = 0; n < maxH; n++)
                         {
                             Animal tmpAnimal = animals[n, arr.ay];
-                            if (tmpArrayList.IndexOf(tmpAnimal) == -1)
+                            if (delArrayList.IndexOf(tmpAnimal) == -1)
                             {
-                                tmpArrayList.Add(tmpAnimal);
+                                delArrayList.Add(tmpAnimal);
                             }
                         }
                         score += 40 * contCount;
@@ -759,9 +759,9 @@ public class Learn : MonoBehaviour
                         for (int n = 0; n < maxH; n++)
                         {
                             Animal tmpAnimal = animals[arr.ax, n];
-                            if (tmpArrayList.IndexOf(tmpAnimal) == -1)
+                            if (delArrayList.IndexOf(tmpAnimal) == -1)
                             {
-                                tmpArrayList.Add(tmpAnimal);
+                                delArrayList.Add(tmpAnimal);
                             }
                         }
                         score += 40 * contCount;
@@ -775,33 +775,33 @@ public class Learn : MonoBehaviour
                         if (arr.ax - 1 >= 0)
                         {
                             Animal tmpAnimal = animals[arr.ax - 1, arr.ay];
-                            if (tmpArrayList.IndexOf(tmpAnimal) == -1)
+                            if (delArrayList.IndexOf(tmpAnimal) == -1)
                             {
-                                tmpArrayList.Add(tmpAnimal);
+                                delArrayList.Add(tmpAnimal);
                             }
                         }
                         if (arr.ax + 1 < maxW)
                         {
                             Animal tmpAnimal = animals[arr.ax + 1, arr.ay];
-                            if (tmpArrayList.IndexOf(tmpAnimal) == -1)
+                            if (delArrayList.IndexOf(tmpAnimal) == -1)
                             {
-                                tmpArrayList.Add(tmpAnimal);
+                                delArrayList.Add(tmpAnimal);
                             }
                         }
                         if (arr.ay - 1 >= 0)
                         {
                             Animal tmpAnimal = animals[arr.ax, arr.ay - 1];
-                            if (tmpArrayList.IndexOf(tmpAnimal) == -1)
+                            if (delArrayList.IndexOf(tmpAnimal) == -1)
                             {
-                                tmpArrayList.Add(tmpAnimal);
+                                delArrayList.Add(tmpAnimal);
                             }
                         }
                         if (arr.ay + 1 < maxH)
                         {
                             Animal tmpAnimal = animals[arr.ax, arr.ay + 1];
-                            if (tmpArrayList.IndexOf(tmpAnimal) == -1)
+                            if (delArrayList.IndexOf(tmpAnimal) == -1)
                             {
-                                tmpArrayList.Add(tmpAnimal);
+                                delArrayList.Add(tmpAnimal);
                             }
                         }
 
@@ -813,10 +813,10 @@ public class Learn : MonoBehaviour
                             {
                                 if (GetAnimal(i, j).id == 5)
                                 {
-                                    if (tmpArrayList.IndexOf(GetAnimal(i, j)) == -1)
+                                    if (delArrayList.IndexOf(GetAnimal(i, j)) == -1)
                                     {
 
-                                        tmpArrayList.Add(GetAnimal(i, j));
+                                        delArrayList.Add(GetAnimal(i, j));
                                     }
 
                                 }
@@ -824,7 +824,7 @@ public class Learn : MonoBehaviour
                         }
                         // The score uses the list length at this moment, including tiles added
                         // earlier in the pass.
-                        score += 10 * (tmpArrayList.Count) * contCount;
+                        score += 10 * (delArrayList.Count) * contCount;
                         break;
                     case 6:
                         score += 45 * contCount;
@@ -854,9 +854,9 @@ public class Learn : MonoBehaviour
                         {
                             for (int miny1 = miny; miny1 <= maxy; miny1++)
                             {
-                                if (tmpArrayList.IndexOf(GetAnimal(minx, miny1)) == -1)
+                                if (delArrayList.IndexOf(GetAnimal(minx, miny1)) == -1)
                                 {
-                                    tmpArrayList.Add(GetAnimal(minx, miny1));
+                                    delArrayList.Add(GetAnimal(minx, miny1));
                                 }
                             }
                         }
@@ -867,19 +867,19 @@ public class Learn : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < tmpArrayList.Count; i++)
+        for (int i = 0; i < delArrayList.Count; i++)
         {
-            Animal temParr = tmpArrayList[i] as Animal;
-            if (temParr.id == GameData.AnimalIndex)
+            Animal arr = delArrayList[i] as Animal;
+            if (arr.id == GameData.AnimalIndex)
             {
 
                 isTrickSeetAnimalDel = true;
             }
         }
 
-        for (int k = 0; k < tmpArrayList.Count; k++)
+        for (int k = 0; k < delArrayList.Count; k++)
         {
-            Animal arr = tmpArrayList[k] as Animal;
+            Animal arr = delArrayList[k] as Animal;
             DelAnimal(arr);
         }
 
@@ -938,11 +938,11 @@ public class Learn : MonoBehaviour
         {
             // If any cleared tile has GameData.AnimalIndex as its id, every tile in this pass
             // scores 20 instead of 10. An empty pass adds nothing.
-            score += tmpArrayList.Count * 20 * contCount;
+            score += delArrayList.Count * 20 * contCount;
         }
         else
         {
-            score += tmpArrayList.Count * 10 * contCount;
+            score += delArrayList.Count * 10 * contCount;
         }
         GameData.score = score;
         if (GameData.score > GameData.maxScore)
@@ -1637,9 +1637,9 @@ public class Learn : MonoBehaviour
             {
                 HinderCount++;
                 LLCount++;
-                int iI = UnityEngine.Random.Range(0, maxW);
-                int iJ = UnityEngine.Random.Range(0, maxH);
-                animals[iI, iJ].SetState(3);
+                int randomX = UnityEngine.Random.Range(0, maxW);
+                int randomY = UnityEngine.Random.Range(0, maxH);
+                animals[randomX, randomY].SetState(3);
             }
             else if (ran >= 0.95)
             {
