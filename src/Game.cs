@@ -379,7 +379,7 @@ public class Game:MonoBehaviour {
 				}
 			}
 		}
-		Boolean isDJ=false;
+		Boolean isSceneAnimalDel=false;
 		// Specials are processed while delArrayList grows, so a special swept up by another
 		// special's area also fires in the same pass.
 		for (int i = 0; i < delArrayList.Count; i++) {
@@ -494,7 +494,7 @@ public class Game:MonoBehaviour {
 		for (int i = 0; i < delArrayList.Count; i++) {
 			Animal ax=delArrayList[i] as Animal;
 			if(ax.id==GameData.AnimalIndex){
-				isDJ=true;
+				isSceneAnimalDel=true;
 			}
 			if(ax.state==1 || ax.state==2){
 				if(ax.ax+1<maxH){
@@ -561,7 +561,7 @@ public class Game:MonoBehaviour {
 		}else {
 			delSound.Play();
 			Invoke("AddHinder",0.1f);
-			if (isDJ) {
+			if (isSceneAnimalDel) {
 				m_Animal.PlayAnimal();
 			}
 			// While anything was cleared, the board re-checks itself after
@@ -571,7 +571,7 @@ public class Game:MonoBehaviour {
 		}
 		// Base score is 10 per deleted tile times contCount, doubled when any deleted tile has
 		// GameData.AnimalIndex. For example, 5 tiles on the second cascade give 5*10*2 = 100.
-		if (isDJ) {
+		if (isSceneAnimalDel) {
 			score+=delArrayList.Count*20*contCount;
 		}else{
 			score+=delArrayList.Count*10*contCount;
@@ -1037,11 +1037,11 @@ public class Game:MonoBehaviour {
 	void ArrayListSort(ArrayList allAnimal){
 		int count=allAnimal.Count;
 		for (int i = 0; i < count; i++) {
-			int lessIndex=UnityEngine.Random.Range(0,count);
-			ArraySort(allAnimal,i,lessIndex);
+			int randomIndex=UnityEngine.Random.Range(0,count);
+			ArraySwap(allAnimal,i,randomIndex);
 		}
 	}
-	void ArraySort(ArrayList allAnimal,int i,int j){
+	void ArraySwap(ArrayList allAnimal,int i,int j){
 		object currentAnimal=allAnimal[i];
 		allAnimal[i]=allAnimal[j];
 		allAnimal[j]=currentAnimal;

@@ -719,7 +719,7 @@ public class Learn : MonoBehaviour
 
         }
 
-        bool isTrickSeetAnimalDel = false;
+        bool isSceneAnimalDel = false;
 
         // Count is read again on every pass, so tiles that a special adds to the list are handled
         // too; a special caught in another special's blast fires in the same pass.
@@ -873,7 +873,7 @@ public class Learn : MonoBehaviour
             if (arr.id == GameData.AnimalIndex)
             {
 
-                isTrickSeetAnimalDel = true;
+                isSceneAnimalDel = true;
             }
         }
 
@@ -934,7 +934,7 @@ public class Learn : MonoBehaviour
             // (0.5 + 0.3 + 0.3 = 1.1 s). The chain ends on the first pass that clears nothing.
             Invoke("AutoGetClear", moveTime + boomTime + delTime);
         }
-        if (isTrickSeetAnimalDel)
+        if (isSceneAnimalDel)
         {
             // If any cleared tile has GameData.AnimalIndex as its id, every tile in this pass
             // scores 20 instead of 10. An empty pass adds nothing.
@@ -1526,15 +1526,15 @@ public class Learn : MonoBehaviour
             UnityEngine.Object gameObject = allAnimal[i] as UnityEngine.Object;
             if (gameObject.name == "23")
             {
-                ArraySort(allAnimal, i, 35);
+                ArraySwap(allAnimal, i, 35);
             }
             if (gameObject.name == "53")
             {
-                ArraySort(allAnimal, i, 36);
+                ArraySwap(allAnimal, i, 36);
             }
         }
     }
-    void ArraySort(ArrayList allAnimal, int i, int j)
+    void ArraySwap(ArrayList allAnimal, int i, int j)
     {
         object tmpObj = allAnimal[i];
         allAnimal[i] = allAnimal[j];
