@@ -30,7 +30,7 @@ public class GameFIT : MonoBehaviour {
     {
         if ((float)Screen.width / (float)Screen.height != fx)
         {
-            AdapterSence();
+            AdapterScene();
         }
     }
 
@@ -60,7 +60,7 @@ public class GameFIT : MonoBehaviour {
     }
 
     //每场景的适配文件
-    public void AdapterSence()
+    public void AdapterScene()
     {
         // Runs once; GameObject.Find is needed because "scene" is instantiated at runtime by
         // GameSceneAnimal.Start.
